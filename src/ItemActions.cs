@@ -49,11 +49,11 @@ public class ItemActions : MonoBehaviour {
 
 			if(distance < minDistance)
 			{
-				// Shifts by the current gap, which can be less than the amount needed to fully
-				// clear.
-				position.y += distance;
+				// Puts the item's centre half its height above the banner's top edge, just clear of
+				// it; position is a screen point, so it goes back to the world through the camera.
+				position.y = height + itemTransform.sizeDelta.y / 2f;
 
-				itemTransform.position = position;			
+				itemTransform.position = Camera.main.ScreenToWorldPoint(position);
 			}
 
 			Debug.Log("Banner Size H : " + height + ", Item Size H : " + itemTransform.sizeDelta.y);

@@ -211,10 +211,10 @@ public class Shooter : MonoBehaviour
             touchLine.SetPositions(new Vector3[] { start, end });
             touchLine.enabled = true;
 
-            Tiling2 = new Vector2(distance / lineTileSize, 1.0f);
-            // Offset2 scrolls with lineSpeed, not touchLineSpeed, and the modulo keeps x inside
-            // -1..1 so it never grows without bound.
-            Offset2 -= Vector2.right * lineSpeed * Time.deltaTime;
+            Tiling2 = new Vector2(distance / touchLineTileSize, 1.0f);
+            // Offset2 scrolls with touchLineSpeed, and the modulo keeps x inside -1..1 so it never
+            // grows without bound.
+            Offset2 -= Vector2.right * touchLineSpeed * Time.deltaTime;
             Offset2.x = Offset2.x % 1.0f;
 
             touchLine.material.SetTextureScale("_MainTex", Tiling2);
@@ -344,7 +344,7 @@ public class Shooter : MonoBehaviour
             }
             else
             {
-                achiveID = "ACHIEVEMENT_ID_PLACEHOLDER";
+                achiveID = GPGSIds.achievement_first_get_last_power_ball;
             }
             GameManager.Instance.SetAchivement(achiveID, 100d);
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Persistent singleton that pools AudioSources under its own transform and applies the saved mute

@@ -94,9 +94,9 @@ public class Tween : MonoBehaviour
     {
         if (isRealTime)
         {
-            // Real time keeps running while Time.timeScale is 0. lastRealTime starts at 0, so the
-            // first real-time step also counts every second since startup.
-            runningTime += Time.realtimeSinceStartup - lastRealTime;
+            // Real time keeps running while Time.timeScale is 0. The first step of a run
+            // (runningTime 0) counts one frame, not every second since startup.
+            runningTime += runningTime == 0f ? Time.unscaledDeltaTime : Time.realtimeSinceStartup - lastRealTime;
             lastRealTime = Time.realtimeSinceStartup;
         }
         else

@@ -37,9 +37,12 @@ namespace Garroren.Controllers
         /// 소리 끄고 켜기
         /// </summary>
         public void SetMute(bool value) {
+            isMute = value;
             if (bgm != null) {
-                if (bgm.isPlaying) {
+                if (value && bgm.isPlaying) {
                     bgm.Pause();
+                } else if (!value) {
+                    bgm.UnPause();
                 }
                 bgm.mute = value;
             }
@@ -66,6 +69,18 @@ namespace Garroren.Controllers
                 }
             } else {
                 bgm.volume = volume;
+            }
+        }
+        /// <summary>
+        /// SoundDB 에 등록된 이름의 이펙트 재생
+        /// </summary>
+        public void PlaySFX(string name) {
+            if (soundDB == null) {
+                soundDB = SoundDB.GetDatabase();
+            }
+            AudioClip clip = soundDB.GetClip(name);
+            if (clip != null) {
+                PlaySFX(clip);
             }
         }
         /// <summary>

@@ -1,0 +1,166 @@
+// Stand-in for Unity's engine: the host's entry (scenes, frames, pointer and keys, clicks, the screen as text, reset).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        const float Step = 1f / 60f;
+
+        // Every Debug message and engine event since Reset.
+        public static readonly List<string> Logs = new List<string>();
+
+        // Records an engine event without printing it.
+        public static void Log(string message) => Logs.Add(message);
+
+        public static void Register(string scene, Action build) => SceneManager.builders[scene] = build;
+
+        // As SceneManager.LoadScene, done at once.
+        public static void Load(string scene) => SceneManager.LoadNow(scene);
+
+        public static void Frame() => World.Frame(null);
+
+        public static void Run(float seconds)
+        {
+            int frames = (int)Math.Ceiling(seconds / Step - 1e-3);
+            for (int i = 0; i < frames; i++) Frame();
+        }
+
+        public static void SetScreen(int width, int height)
+        {
+            UnityEngine.Screen.width = width;
+            UnityEngine.Screen.height = height;
+        }
+
+        // Pointer in screen pixels, mouse button 0: each call is one frame.
+        public static void Press(float x, float y)
+        {
+            Input.pointer = new Vector3(x, y, 0f);
+            Input.held = Input.pressed = true;
+            Frame();
+            Input.pressed = false;
+        }
+
+        public static void Move(float x, float y)
+        {
+            Input.pointer = new Vector3(x, y, 0f);
+            Frame();
+        }
+
+        public static void Release(float x, float y)
+        {
+            Input.pointer = new Vector3(x, y, 0f);
+            Input.held = false;
+            Input.released = true;
+            Frame();
+            Input.released = false;
+        }
+
+        public static void Drag(float x0, float y0, float x1, float y1)
+        {
+            Press(x0, y0);
+            const int moves = 4;
+            for (int i = 1; i <= moves; i++) Move(x0 + (x1 - x0) * i / moves, y0 + (y1 - y0) * i / moves);
+            Release(x1, y1);
+        }
+
+        // A frame with GetKeyDown, then a frame with GetKeyUp.
+        public static void Key(KeyCode key)
+        {
+            Input.keysDown.Add(key);
+            Input.keysHeld.Add(key);
+            Frame();
+            Input.keysDown.Remove(key);
+            Input.keysHeld.Remove(key);
+            Input.keysUp.Add(key);
+            Frame();
+            Input.keysUp.Remove(key);
+        }
+
+        // One frame in which, after Update, the object gets pointer down, up and click, then its Button's onClick.
+        public static void Click(string name)
+        {
+            GameObject go = Find(name) ?? throw new ArgumentException("Click: no active object '" + name + "'");
+            World.Frame(() =>
+            {
+                var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
+                foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(go)) h.OnPointerDown(data);
+                foreach (IPointerUpHandler h in Handlers<IPointerUpHandler>(go)) h.OnPointerUp(data);
+                foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(go)) h.OnPointerClick(data);
+                Button button = go.GetComponent<Button>();
+                if (button != null && button.enabled && button.interactable && go.activeInHierarchy) button.onClick.Invoke();
+            });
+        }
+
+        static List<T> Handlers<T>(GameObject go)
+        {
+            var list = new List<T>();
+            if (!go.activeInHierarchy) return list;
+            foreach (Component c in go.components)
+                if (c is T handler && !c.destroyed && (!(c is Behaviour b) || b.enabled)) list.Add(handler);
+            return list;
+        }
+
+        // The active GameObject of that name, or of that path ("Parent/Child", from any depth).
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in World.Active())
+            {
+                string path = PathOf(go);
+                if (path == name || path.EndsWith("/" + name)) return go;
+            }
+            return null;
+        }
+
+        static string PathOf(GameObject go) =>
+            go.transform.parent is null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+
+        // One line per active object that shows a text or a sprite: path, position, "text", [sprite], (off).
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            foreach (GameObject go in World.Active())
+            {
+                var shown = new StringBuilder();
+                foreach (Text text in go.GetComponents<Text>())
+                    if (text.enabled) shown.Append(" \"").Append(text.text).Append('"');
+                foreach (Image image in go.GetComponents<Image>())
+                    if (image.enabled && image.sprite != null) shown.Append(" [").Append(image.sprite.name).Append(']');
+                foreach (SpriteRenderer sr in go.GetComponents<SpriteRenderer>())
+                    if (sr.enabled && sr.sprite != null) shown.Append(" [").Append(sr.sprite.name).Append(']');
+                if (shown.Length == 0) continue;
+                Selectable selectable = go.GetComponent<Selectable>();
+                if (selectable != null && !selectable.interactable) shown.Append(" (off)");
+                Vector3 p = go.transform.position;
+                sb.Append(PathOf(go)).Append(" (").Append(Round(p.x)).Append(", ").Append(Round(p.y)).Append(')')
+                  .Append(shown).Append('\n');
+            }
+            return sb.ToString();
+        }
+
+        static string Round(float v) => (Math.Round(v, 2) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
+
+        // Destroys everything at once without messages and clears the engine's state; the builders stay.
+        public static void Reset()
+        {
+            World.Clear();
+            Coroutines.Clear();
+            Time.Reset();
+            Input.Reset();
+            Logs.Clear();
+            PlayerPrefs.ClearCache();
+            SceneManager.Reset();
+            ResetMedia();
+            ResetPhysicsUI();
+        }
+
+        static partial void ResetMedia();
+        static partial void ResetPhysicsUI();
+    }
+}

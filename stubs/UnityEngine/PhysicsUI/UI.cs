@@ -1,0 +1,75 @@
+// Stand-in for Unity's engine: UI components (data only; nothing is drawn).
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public Font font;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class Selectable : MonoBehaviour
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+        public bool interactable = true;
+        public Transition transition = Transition.ColorTint;
+    }
+
+    // onClick is invoked by the host's Click, not by a pointer handler of the button.
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+
+        public static ColorBlock defaultColorBlock => new ColorBlock
+        {
+            normalColor = new Color(1f, 1f, 1f, 1f),
+            highlightedColor = new Color(245 / 255f, 245 / 255f, 245 / 255f, 1f),
+            pressedColor = new Color(200 / 255f, 200 / 255f, 200 / 255f, 1f),
+            selectedColor = new Color(245 / 255f, 245 / 255f, 245 / 255f, 1f),
+            disabledColor = new Color(200 / 255f, 200 / 255f, 200 / 255f, 128 / 255f),
+            colorMultiplier = 1f,
+            fadeDuration = 0.1f,
+        };
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class CanvasScaler : MonoBehaviour
+    {
+        public Vector2 referenceResolution = new Vector2(800, 600);
+        public float matchWidthOrHeight;
+    }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class VerticalLayoutGroup : MonoBehaviour { }
+
+    [RequireComponent(typeof(RectTransform))]
+    public class ContentSizeFitter : MonoBehaviour { }
+}
