@@ -51,6 +51,11 @@ public class Ball : MonoBehaviour
         }
         power = _power;
         damage = _damage;
+        // HideBall turned the trail off when the ball last landed.
+        if (trail != null)
+        {
+            trail.gameObject.SetActive(true);
+        }
         Move();
     }
     

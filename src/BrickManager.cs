@@ -179,8 +179,9 @@ public class BrickManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Slides everything up by row rows. What ends above the top line leaves without reward once
-    /// the slide is over; a revive then stops there, the row-up booster hands the turn back.
+    /// Slides everything up by row rows. What ends on the top line, where the next row is made, or
+    /// above it leaves without reward once the slide is over; a revive then stops there, the
+    /// row-up booster hands the turn back.
     /// </summary>
     public void RowUp(int row, bool isRevive)
     {
@@ -189,7 +190,7 @@ public class BrickManager : MonoBehaviour
 
         // Who leaves is judged from where each object will end, and applied when the slide ends.
         leavingObjects.Clear();
-        float limit = topLine + rowStep * 0.5f - rowStep * row;
+        float limit = topLine - rowStep * 0.5f - rowStep * row;
         foreach (Bonus bonus in Active(bonuses)) { if (bonus.transform.position.y > limit) leavingObjects.Add(bonus); bonus.Move(row); }
         foreach (Crow crow in Active(crows)) { if (crow.transform.position.y > limit) leavingObjects.Add(crow); crow.Move(row); }
         foreach (Thunder thunder in Active(thunders)) { if (thunder.transform.position.y > limit) leavingObjects.Add(thunder); thunder.Move(row); }

@@ -129,7 +129,7 @@ namespace UnityEngine
             {
                 var shown = new StringBuilder();
                 foreach (Text text in go.GetComponents<Text>())
-                    if (text.enabled) shown.Append(" \"").Append(text.text).Append('"');
+                    if (text.enabled) shown.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
                 foreach (Image image in go.GetComponents<Image>())
                     if (image.enabled && image.sprite != null) shown.Append(" [").Append(image.sprite.name).Append(']');
                 foreach (SpriteRenderer sr in go.GetComponents<SpriteRenderer>())

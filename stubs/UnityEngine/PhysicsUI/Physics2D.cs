@@ -85,16 +85,16 @@ namespace UnityEngine
                 }
                 else
                 {
-                    c.a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(c.b, c.a, c.b.attachedRigidbody));
-                    c.b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(c.a, c.b, c.a.attachedRigidbody));
+                    c.a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(c.b));
+                    c.b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(c.a));
                 }
             }
             foreach (Contact c in ended)
             {
                 // Contacts whose objects were destroyed or deactivated end silently.
                 if (c.trigger || !Alive(c.a) || !Alive(c.b)) continue;
-                c.a.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(c.b, c.a, c.b.attachedRigidbody));
-                c.b.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(c.a, c.b, c.a.attachedRigidbody));
+                c.a.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(c.b));
+                c.b.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(c.a));
             }
         }
 
@@ -118,9 +118,8 @@ namespace UnityEngine
         static void TestPair(int i, int j)
         {
             Shape a = shapes[i], b = shapes[j];
-            if (a.body == null && b.body == null) return;
-            if (a.body != null && ReferenceEquals(a.body, b.body)) return;
-            if (a.circle && b.circle) return;
+            if (a.circle && b.circle || a.body is null && b.body is null) return;
+            if (ReferenceEquals(a.body, b.body)) return; // two colliders of one body
             bool touch;
             if (a.circle || b.circle)
             {

@@ -35,18 +35,7 @@ namespace UnityEngine
         protected Collider2D() { Physics2D.colliders.Add(this); }
 
         // The Rigidbody2D on this object or the nearest parent that has one.
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody2D body = t.GetComponent<Rigidbody2D>();
-                    if (body != null) return body;
-                }
-                return null;
-            }
-        }
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
         internal Vector2 WorldCenter => (Vector2)transform.position + offset;
         internal bool IsLive => this != null && enabled && gameObject.activeInHierarchy;
@@ -65,16 +54,10 @@ namespace UnityEngine
     // What one side of a contact is told about the other side.
     public class Collision2D
     {
-        internal Collision2D(Collider2D collider, Collider2D otherCollider, Rigidbody2D rigidbody)
-        {
-            this.collider = collider;
-            this.otherCollider = otherCollider;
-            this.rigidbody = rigidbody;
-        }
+        internal Collision2D(Collider2D collider) { this.collider = collider; }
 
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
-        public Rigidbody2D rigidbody { get; }
+        public Rigidbody2D rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
