@@ -146,15 +146,16 @@ public static class GameScene
         }
         stage.missileLaunch = launch;
 
-        // The item strip above the cannon, in world space, kept clear of the banner once it has appeared.
-        RectTransform panel = Rect("ItemPanel", null, 0, -340, 288, 30);
+        // The item strip above the cannon, on a world-space canvas (sized in pixels, scaled to 0.4 world units per
+        // pixel as the camera shows it), kept clear of the banner once it has appeared.
+        RectTransform panel = Rect("ItemPanel", null, 0, -340, 720, 75);
         panel.gameObject.AddComponent<Image>().sprite = Art("Panel");
         panel.GetComponent<Image>().raycastTarget = false;
         ItemActions items = panel.gameObject.AddComponent<ItemActions>();
         items.shooter = shooter;
         panel.localScale = Vector3.zero;
         TweenScale appear = panel.gameObject.AddComponent<TweenScale>();
-        appear.scaleValue = Vector3.one;
+        appear.scaleValue = Vector3.one * 0.4f;
         appear.time = 0.2f;
         appear.CompleteAction.AddListener(items.SetPosition);
 
@@ -174,7 +175,6 @@ public static class GameScene
         Btn("RocketButton", canvas, 90, 60, 140, 80, "Rocket", () => { stage.UseItem(0); stage.UseRocket(); });
         Btn("MissileButton", canvas, 240, 60, 140, 80, "Missile", () => { stage.UseItem(1); stage.UseMissileLauncher(); });
         Btn("RowUpButton", canvas, 390, 60, 140, 80, "Row up", () => { stage.UseItem(2); stage.UseRowUp(); });
-        Btn("WithdrawButton", canvas, 570, 60, 180, 80, "Withdraw", items.Withdraw);
 
         Text alert = Label("ItemAlert", canvas, 360, 135, "Bricks are close! Use an item.", 500, 30);
         stage.itemAlert = alert.gameObject;

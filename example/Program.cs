@@ -24,7 +24,7 @@ public static class Program
             {
                 switch (a[0])
                 {
-                    case "quit": return;
+                    case "quit": Host.Reset(); return;
                     case "look": break;
                     case "click":
                         if (Host.Find(a[1]) == null) { Console.WriteLine("no active object named " + a[1]); continue; }
@@ -44,6 +44,7 @@ public static class Program
             }
             Console.WriteLine(Host.Screen());
         }
+        Host.Reset();  // the application quits
     }
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -15,7 +15,7 @@ public static class TitleScene
         Transform canvas = Common();
         ScreenScaler scaler = Add<ScreenScaler>("ScreenScaler");
         scaler.aspectRatio = new Vector2Int(9, 16);
-        scaler.isDontDestroy = false;
+        scaler.isDontDestroy = true;
 
         StartUI startUI = null;
         CrossUI crossUI = null;

@@ -146,7 +146,8 @@ namespace UnityEngine
 
         static string Round(float v) => (Math.Round(v, 2) + 0.0).ToString("0.##", CultureInfo.InvariantCulture);
 
-        // Destroys everything at once without messages and clears the engine's state; the builders stay.
+        // Quits: destroys everything at once without messages, writes PlayerPrefs as a quit does and clears the
+        // engine's state; the builders stay.
         public static void Reset()
         {
             World.Clear();

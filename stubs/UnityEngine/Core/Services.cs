@@ -194,7 +194,8 @@ namespace UnityEngine
             File.WriteAllText(FilePath, JsonSerializer.Serialize(file));
         }
 
-        internal static void ClearCache() => cache = null;
+        // Unity writes the preferences when the application quits; Host.Reset is that quit.
+        internal static void ClearCache() { if (cache != null) Save(); cache = null; }
     }
 
     // Printed to the console and kept in Host.Logs.
