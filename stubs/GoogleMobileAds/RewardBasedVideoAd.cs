@@ -6,8 +6,6 @@ namespace GoogleMobileAds.Api
 {
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     public class RewardBasedVideoAd
@@ -43,7 +41,7 @@ namespace GoogleMobileAds.Api
             if(!isLoaded) return;
 
             isLoaded = false;
-            if(OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coins", Amount = 1 });
+            if(OnAdRewarded != null) OnAdRewarded(this, new Reward());
             if(OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine: Component, Behaviour and MonoBehaviour (coroutines and Invoke).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -16,8 +15,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
 
         public T GetComponentInParent<T>()
         {
@@ -63,7 +60,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => Coroutines.Stop(c => ReferenceEquals(c.owner, this) && c.name == methodName);
-        public void StopAllCoroutines() => Coroutines.Stop(c => ReferenceEquals(c.owner, this));
 
         public void Invoke(string methodName, float time) => Coroutines.invokes.Add(new Invocation(this, methodName, time, 0f));
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>

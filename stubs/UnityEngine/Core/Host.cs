@@ -74,10 +74,8 @@ namespace UnityEngine
         public static void Key(KeyCode key)
         {
             Input.keysDown.Add(key);
-            Input.keysHeld.Add(key);
             Frame();
             Input.keysDown.Remove(key);
-            Input.keysHeld.Remove(key);
             Input.keysUp.Add(key);
             Frame();
             Input.keysUp.Remove(key);

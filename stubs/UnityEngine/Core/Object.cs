@@ -29,9 +29,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Clone(original, parent, worldPositionStays);
-        public static Object Instantiate(Object original) => Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) =>
-            Clone(original, parent, worldPositionStays);
 
         // Done at the end of the frame (OnDisable, then OnDestroy).
         public static void Destroy(Object obj)

@@ -19,8 +19,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static Scene GetActiveScene() => active;
-
         // Within a frame the load is done at its end; outside a frame at once.
         public static void LoadScene(string sceneName)
         {

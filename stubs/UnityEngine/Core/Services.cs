@@ -45,21 +45,20 @@ namespace UnityEngine
     {
         internal static Vector3 pointer;
         internal static bool held, pressed, released;
-        internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => pointer;
         public static bool GetMouseButtonDown(int button) => button == 0 && pressed;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonUp(int button) => button == 0 && released;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
         public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 
         internal static void Reset()
         {
             pointer = Vector3.zero;
             held = pressed = released = false;
-            keysHeld.Clear(); keysDown.Clear(); keysUp.Clear();
+            keysDown.Clear(); keysUp.Clear();
         }
     }
 
@@ -76,8 +75,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public RenderTexture targetTexture;
-
-        public float aspect => (float)Screen.width / Screen.height;
 
         bool Shown => !destroyed && enabledFlag && go.activeInHierarchy;
 
@@ -177,14 +174,11 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Prefs[key] = value;
-        public static void SetFloat(string key, float value) => Prefs[key] = value;
         public static void SetString(string key, string value) => Prefs[key] = value ?? "";
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) => Prefs.Remove(key);
-        public static void DeleteAll() => Prefs.Clear();
 
         public static void Save()
         {

@@ -30,7 +30,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentT is null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 
         public Transform parent { get => parentT; set => SetParent(value); }
-        public Transform root => parentT is null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -48,18 +47,6 @@ namespace UnityEngine
         }
 
         static float Divide(float a, float b) => b == 0f ? 0f : a / b;
-
-        // A path of child names separated by '/'.
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                t = t.children.Find(c => c.gameObject.name == part);
-                if (t is null) return null;
-            }
-            return t;
-        }
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -91,7 +78,6 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position += rotation * translation;
 
         public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up);
-        public void LookAt(Transform target) => LookAt(target.position);
     }
 
     // Screen-space UI: the world position is in screen pixels; the rect is position ± sizeDelta / 2.

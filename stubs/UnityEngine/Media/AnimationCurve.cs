@@ -26,17 +26,6 @@ namespace UnityEngine
             get => (Keyframe[])m_Curve.Clone();
             set { m_Curve = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time)); }
         }
-        public int length => m_Curve.Length;
-        public Keyframe this[int index] => m_Curve[index];
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         public float Evaluate(float time)
         {

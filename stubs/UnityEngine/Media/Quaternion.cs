@@ -50,7 +50,6 @@ namespace UnityEngine
 
         static float Wrap(float a) { a %= 360f; if (a < 0f) a += 360f; return a >= 359.9999f ? 0f : a + 0f; } // + 0f turns -0 into 0
 
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
@@ -95,9 +94,7 @@ namespace UnityEngine
             float m = (float)Math.Sqrt(Dot(q, q));
             return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
-        public Quaternion normalized => Normalize(this);
 
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
         static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
@@ -115,12 +112,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
             a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -135,8 +126,6 @@ namespace UnityEngine
             return v + q.w * t + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
         public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
         public override bool Equals(object o) => o is Quaternion q && Equals(q);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);

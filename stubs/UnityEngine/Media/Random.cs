@@ -11,13 +11,5 @@ namespace UnityEngine
         public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));
 
         public static float Range(float min, float max) => min + (max - min) * value;
-
-        // max is excluded, unless min == max.
-        public static int Range(int min, int max)
-        {
-            if (min < max) return rng.Next(min, max);
-            if (min > max) return max + 1 + rng.Next(min - max);
-            return min;
-        }
     }
 }

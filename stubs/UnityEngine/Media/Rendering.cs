@@ -10,14 +10,11 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
     }
 
     public class RenderTexture : Object
     {
-        public int width, height, depth;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
     }
 
     public class Material : Object
@@ -37,8 +34,6 @@ namespace UnityEngine
 
         public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-        public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one;
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
     }
 
     public class Renderer : Component
@@ -48,8 +43,6 @@ namespace UnityEngine
         public int sortingOrder;
         [SerializeField] Material m_Material;
         Material instance; // this renderer's own copy, made on the first read of material
-
-        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
 
         // As Unity: reading material gives this renderer its own instance of the shared material.
         public Material material
@@ -71,16 +64,13 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class LineRenderer : Renderer
     {
         [SerializeField] Vector3[] m_Positions = { Vector3.zero, Vector3.forward };
         public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1f, endWidth = 1f;
-        public bool useWorldSpace = true;
 
         public int positionCount
         {
@@ -91,8 +81,6 @@ namespace UnityEngine
         // As Unity, copies as many positions as positionCount holds.
         public void SetPositions(Vector3[] positions) =>
             System.Array.Copy(positions, m_Positions, System.Math.Min(positions.Length, m_Positions.Length));
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
     public class TrailRenderer : Renderer

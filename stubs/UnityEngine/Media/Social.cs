@@ -8,7 +8,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IUserProfile
     {
-        string userName { get; }
         string id { get; }
     }
 
@@ -16,22 +15,18 @@ namespace UnityEngine.SocialPlatforms
     {
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
     }
 
     public interface IScore
     {
-        string leaderboardID { get; }
         string userID { get; }
         long value { get; }
         int rank { get; }
-        string formattedValue { get; }
     }
 
     public interface IAchievement
     {
         string id { get; }
-        double percentCompleted { get; }
         bool completed { get; }
     }
 }
@@ -44,19 +39,15 @@ namespace UnityEngine
         class LocalUser : ILocalUser
         {
             public bool authenticated { get; set; }
-            public string userName => "Player";
             public string id => "local";
             public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
-            public void Authenticate(Action<bool, string> callback) { authenticated = true; callback?.Invoke(true, null); }
         }
 
         class Score : IScore
         {
-            public string leaderboardID { get; set; }
             public string userID { get; set; }
             public long value { get; set; }
             public int rank { get; set; }
-            public string formattedValue => value.ToString();
         }
 
         class Achievement : IAchievement
@@ -109,7 +100,7 @@ namespace UnityEngine
             IScore[] result = new IScore[0];
             if (user.authenticated && boards.TryGetValue(leaderboardID, out var scores))
                 result = scores.OrderByDescending(s => s.Value).ThenBy(s => s.Key, StringComparer.Ordinal)
-                    .Select((s, i) => (IScore)new Score { leaderboardID = leaderboardID, userID = s.Key, value = s.Value, rank = i + 1 })
+                    .Select((s, i) => (IScore)new Score { userID = s.Key, value = s.Value, rank = i + 1 })
                     .ToArray();
             callback?.Invoke(result);
         }

@@ -11,9 +11,6 @@ namespace UnityEngine
 
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
-        public static Vector2 up => new Vector2(0, 1);
-        public static Vector2 down => new Vector2(0, -1);
-        public static Vector2 left => new Vector2(-1, 0);
         public static Vector2 right => new Vector2(1, 0);
 
         public float sqrMagnitude => x * x + y * y;
@@ -21,19 +18,11 @@ namespace UnityEngine
         public Vector2 normalized { get { Vector2 v = this; v.Normalize(); return v; } }
         public void Normalize() { float m = magnitude; this = m > 1E-05f ? this / m : zero; }
 
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
         public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector2 Reflect(Vector2 dir, Vector2 normal) => dir - 2f * Dot(dir, normal) * normal;
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta)
-        {
-            Vector2 d = target - current; float m = d.magnitude;
-            return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
-        }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
@@ -53,16 +42,13 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 down => new Vector3(0, -1, 0);
-        public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
-        public static Vector3 back => new Vector3(0, 0, -1);
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -70,17 +56,10 @@ namespace UnityEngine
         public void Normalize() { float m = magnitude; this = m > 1E-05f ? this / m : zero; }
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) =>
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector3 Reflect(Vector3 dir, Vector3 normal) => dir - 2f * Dot(dir, normal) * normal;
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-        {
-            Vector3 d = target - current; float m = d.magnitude;
-            return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -102,13 +81,8 @@ namespace UnityEngine
     {
         public int x, y;
         public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-        public static Vector2Int zero => new Vector2Int(0, 0);
-        public static Vector2Int one => new Vector2Int(1, 1);
-        public static Vector2Int operator +(Vector2Int a, Vector2Int b) => new Vector2Int(a.x + b.x, a.y + b.y);
-        public static Vector2Int operator -(Vector2Int a, Vector2Int b) => new Vector2Int(a.x - b.x, a.y - b.y);
         public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
         public bool Equals(Vector2Int o) => this == o;
         public override bool Equals(object o) => o is Vector2Int v && this == v;
         public override int GetHashCode() => HashCode.Combine(x, y);

@@ -27,7 +27,7 @@ namespace UnityEngine.EventSystems
                 Vector2 d = eventData.position - (Vector2)rect.position;
                 Vector2 half = rect.sizeDelta * 0.5f;
                 if (d.x >= -half.x && d.x <= half.x && d.y >= -half.y && d.y <= half.y)
-                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject, index = raycastResults.Count });
+                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
     }
@@ -47,8 +47,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
-        public int index;
     }
 
     public interface IEventSystemHandler { }

@@ -207,13 +207,7 @@ namespace UnityEngine
                                    : SweepBox(origin, dir, radius, s.center, s.half);
                 if (t > distance || t >= bestT) continue;
                 bestT = t;
-                Vector2 centroid = origin + dir * t;
-                Vector2 normal;
-                if (s.circle) normal = (centroid - s.center).normalized;
-                else Separation(centroid, s.center, s.half, out _, out normal, float.PositiveInfinity);
-                if (normal == Vector2.zero) normal = -dir;
-                Vector2 point = s.circle ? s.center + normal * s.radius : centroid - normal * radius;
-                best = new RaycastHit2D { collider = s.collider, distance = t, point = point, normal = normal };
+                best = new RaycastHit2D { collider = s.collider, distance = t };
             }
             return best;
         }

@@ -57,7 +57,6 @@ namespace UnityEngine
         internal Collision2D(Collider2D collider) { this.collider = collider; }
 
         public Collider2D collider { get; }
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
@@ -66,8 +65,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public Vector2 normal;
         public float distance;
         public Transform transform => collider != null ? collider.transform : null;
     }

@@ -45,18 +45,13 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color normalColor, pressedColor, disabledColor;
 
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = new Color(1f, 1f, 1f, 1f),
-            highlightedColor = new Color(245 / 255f, 245 / 255f, 245 / 255f, 1f),
             pressedColor = new Color(200 / 255f, 200 / 255f, 200 / 255f, 1f),
-            selectedColor = new Color(245 / 255f, 245 / 255f, 245 / 255f, 1f),
             disabledColor = new Color(200 / 255f, 200 / 255f, 200 / 255f, 128 / 255f),
-            colorMultiplier = 1f,
-            fadeDuration = 0.1f,
         };
     }
 
