@@ -146,37 +146,35 @@ public static class GameScene
         }
         stage.missileLaunch = launch;
 
-        // The item strip above the cannon, on a world-space canvas (sized in pixels, scaled to 0.4 world units per
-        // pixel as the camera shows it), kept clear of the banner once it has appeared.
+        // The in-shot actions above the cannon, on a world-space canvas (sized in pixels, scaled to 0.4 world units
+        // per pixel as the camera shows it), kept clear of the banner once it has appeared. Its buttons are placed
+        // while it is at scale one, so their offsets from it are in its pixels.
         RectTransform panel = Rect("ItemPanel", null, 0, -340, 720, 75);
         panel.gameObject.AddComponent<Image>().sprite = Art("Panel");
         panel.GetComponent<Image>().raycastTarget = false;
         ItemActions items = panel.gameObject.AddComponent<ItemActions>();
         items.shooter = shooter;
+        WithdrawUI withdraw = null;
+        stage.speedButton = Btn("SpeedButton", panel, 200, -340, 100, 60, "x2", items.SpeedUp);
+        CustomButtonUI custom = stage.speedButton.gameObject.AddComponent<CustomButtonUI>();
+        custom.targetButton = stage.speedButton;
+        custom.graphics.Add(new CustomGraphicInfo { targetGraphic = stage.speedButton.GetComponent<Image>() });
+        custom.exitEvent.AddListener(items.SpeedRedo);
+        stage.skipButton = Btn("SkipButton", panel, 310, -340, 100, 60, "Skip", () => withdraw.Show());
+        stage.speedButton.interactable = stage.skipButton.interactable = false;
         panel.localScale = Vector3.zero;
         TweenScale appear = panel.gameObject.AddComponent<TweenScale>();
         appear.scaleValue = Vector3.one * 0.4f;
         appear.time = 0.2f;
         appear.CompleteAction.AddListener(items.SetPosition);
 
-        // Screen-space UI: buttons in the top bar (y > 1180) and the bottom bar (y < 120); the middle stays free for aiming.
-        WithdrawUI withdraw = null;
-        stage.menuButton = Btn("MenuButton", canvas, 60, 1230, 100, 80, "Menu", () => GameManager.Instance.MoveScene("Title"));
+        // Screen-space UI: the top bar (y > 1180); the boosters wait behind the menu button, so none starts mid-turn.
+        PopupBase menu = null;
+        stage.menuButton = Btn("MenuButton", canvas, 60, 1230, 100, 80, "Menu", () => menu.Show());
         stage.infoUI = Label("Score", canvas, 360, 1230, "0", 200, 80).gameObject.AddComponent<InfomationUI>();
         stage.infoUI.scoreText = stage.infoUI.GetComponent<Text>();
-        stage.speedButton = Btn("SpeedButton", canvas, 540, 1230, 100, 80, "x2", items.SpeedUp);
-        CustomButtonUI custom = stage.speedButton.gameObject.AddComponent<CustomButtonUI>();
-        custom.targetButton = stage.speedButton;
-        custom.graphics.Add(new CustomGraphicInfo { targetGraphic = stage.speedButton.GetComponent<Image>() });
-        custom.exitEvent.AddListener(items.SpeedRedo);
-        stage.skipButton = Btn("SkipButton", canvas, 655, 1230, 100, 80, "Skip", () => withdraw.Show());
-        stage.speedButton.interactable = stage.skipButton.interactable = false;
 
-        Btn("RocketButton", canvas, 90, 60, 140, 80, "Rocket", () => { stage.UseItem(0); stage.UseRocket(); });
-        Btn("MissileButton", canvas, 240, 60, 140, 80, "Missile", () => { stage.UseItem(1); stage.UseMissileLauncher(); });
-        Btn("RowUpButton", canvas, 390, 60, 140, 80, "Row up", () => { stage.UseItem(2); stage.UseRowUp(); });
-
-        Text alert = Label("ItemAlert", canvas, 360, 135, "Bricks are close! Use an item.", 500, 30);
+        Text alert = Label("ItemAlert", canvas, 260, 1160, "Bricks are close! Use an item.", 500, 30);
         stage.itemAlert = alert.gameObject;
         stage.itemAlert.SetActive(false);
 
@@ -189,6 +187,12 @@ public static class GameScene
         bricks.clearUI = clear;
 
         // Popups last, so they lie on top.
+        menu = Popup<PopupBase>("MenuPanel", canvas);
+        Btn("RocketButton", menu.transform, 360, 860, 300, 90, "Rocket", () => { menu.Hide(); stage.UseItem(0); stage.UseRocket(); });
+        Btn("MissileButton", menu.transform, 360, 740, 300, 90, "Missile", () => { menu.Hide(); stage.UseItem(1); stage.UseMissileLauncher(); });
+        Btn("RowUpButton", menu.transform, 360, 620, 300, 90, "Row up", () => { menu.Hide(); stage.UseItem(2); stage.UseRowUp(); });
+        Btn("HomeButton", menu.transform, 360, 460, 300, 90, "Home", () => GameManager.Instance.MoveScene("Title"), "Home");
+
         withdraw = Popup<WithdrawUI>("WithdrawUI", canvas);
         withdraw.brickManager = bricks;
         withdraw.shooter = shooter;

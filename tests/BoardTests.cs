@@ -56,12 +56,13 @@ public class BoardTests : GameTest
         LoadGame();
         LineRenderer guide = Get<LineRenderer>("GuideLine"), touch = Get<LineRenderer>("TouchLine");
 
-        Host.Press(390, 60);  // on RowUpButton
+        Host.Press(60, 1230);  // on MenuButton, released off it: no aim and no click
         Host.Move(360, 700);
         Host.Release(360, 700);
         Host.Run(0.5f);
         Assert.False(guide.enabled || touch.enabled);
         Assert.Empty(All<Ball>());
+        Assert.Null(Host.Find("MenuPanel"));
 
         Host.Press(360, 500);
         Host.Move(360, 700);
@@ -225,6 +226,7 @@ public class BoardTests : GameTest
     {
         SaveBoard(5, 2, Info(0, 0, 120, 5), Info(1, 30, 120, 0), Info(0, 60, 0, 5));
         LoadGame();
+        Host.Click("MenuButton");
         Host.Click("RowUpButton");
         Host.Run(0.5f);
 

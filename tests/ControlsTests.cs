@@ -104,10 +104,11 @@ public class GameControlsTests : GameTest
     static bool TurnOver(float seconds) => RunUntil(() => Menu.interactable, seconds);
 
     [Fact]
-    public void SpeedButtonColoursFollowTheButton()
+    public void SpeedButtonColoursFollowTheButtonAndADragOffItBringsTheSpeedBack()
     {
         SaveBoard(1, 1, Info(0, 0, 150, 50));
         LoadGame();
+        Host.Run(0.5f);  // the item panel appears above the banner
         Image image = Get<Image>("SpeedButton");
         ColorBlock colours = ColorBlock.defaultColorBlock;
         Assert.Equal(colours.disabledColor, image.color);
@@ -115,9 +116,17 @@ public class GameControlsTests : GameTest
         Shoot(90);
         Host.Frame();
         Assert.Equal(colours.normalColor, image.color);
-        Get<CustomButtonUI>("SpeedButton").OnPointerDown(null);
-        Host.Frame();
+        Host.Click("SpeedButton");
+        Assert.Equal(2f, Time.timeScale);
+
+        Vector3 at = Camera.main.WorldToScreenPoint(image.transform.position);
+        Host.Press(at.x, at.y);
         Assert.Equal(colours.pressedColor, image.color);
+        Host.Move(at.x, at.y + 100);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(colours.normalColor, image.color);
+        Host.Release(at.x, at.y + 100);
+        Assert.Equal(1f, Time.timeScale);  // released off it: no click
     }
 
     [Fact]
@@ -205,7 +214,11 @@ public class BoosterControlsTests : GameTest
     {
         SaveBoard(3, 1, Info(0, -120, 90, 999), Info(0, 60, -90, 5, 2), Info(1, 0, 0));
         LoadGame();
+        Host.Click("MenuButton");
         Host.Click("RocketButton");
+        Assert.Null(Host.Find("MenuPanel"));
+        Host.Click("MenuButton");
+        Assert.Null(Host.Find("MenuPanel"));  // off while the rocket flies
         Assert.True(TurnOver(10));
 
         BackupData data = LoadBackup(BackupPath);
@@ -216,11 +229,25 @@ public class BoosterControlsTests : GameTest
     }
 
     [Fact]
+    public void NoBoosterCanBeReachedWhileAShotRuns()
+    {
+        SaveBoard(3, 1, Info(0, 0, 90, 999));
+        LoadGame();
+        Shoot(90);
+        Host.Click("MenuButton");
+        Assert.Null(Host.Find("MenuPanel"));
+        Assert.True(TurnOver(10));
+        Host.Click("MenuButton");
+        Assert.NotNull(Host.Find("MenuPanel/RocketButton"));
+    }
+
+    [Fact]
     public void MissilesBreakFiveBricksAndANewRowComesOnlyWhenTheBoardEmpties()
     {
         BrickInfo[] seven = Enumerable.Range(0, 7).Select(i => Info(0, -120 + 30 * i, 0, 999)).ToArray();
         SaveBoard(3, 1, seven);
         LoadGame();
+        Host.Click("MenuButton");
         Host.Click("MissileButton");
         Assert.True(TurnOver(10));
         BackupData data = LoadBackup(BackupPath);
@@ -229,6 +256,7 @@ public class BoosterControlsTests : GameTest
 
         SaveBoard(3, 1, seven.Take(4).ToArray());
         LoadGame();
+        Host.Click("MenuButton");
         Host.Click("MissileButton");
         Assert.True(TurnOver(10));
         data = LoadBackup(BackupPath);

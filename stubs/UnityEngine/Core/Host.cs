@@ -38,19 +38,34 @@ namespace UnityEngine
             UnityEngine.Screen.height = height;
         }
 
-        // Pointer in screen pixels, mouse button 0: each call is one frame.
+        // Pointer in screen pixels, mouse button 0: each call is one frame. As Unity's EventSystem does for a mouse,
+        // after Update the UI object under a press gets pointer down, pointer exit when the pointer leaves it, and
+        // pointer up on release, with the click (and its Button's onClick) only when released over it.
+        static GameObject pressed;
+        static bool pressedOver;
+
         public static void Press(float x, float y)
         {
             Input.pointer = new Vector3(x, y, 0f);
             Input.held = Input.pressed = true;
-            Frame();
+            World.Frame(() =>
+            {
+                pressed = UnderPointer();
+                pressedOver = pressed != null;
+                if (pressedOver) PointerDown(pressed);
+            });
             Input.pressed = false;
         }
 
         public static void Move(float x, float y)
         {
             Input.pointer = new Vector3(x, y, 0f);
-            Frame();
+            World.Frame(() =>
+            {
+                if (!pressedOver || UnderPointer() == pressed) return;
+                pressedOver = false;
+                foreach (IPointerExitHandler h in Handlers<IPointerExitHandler>(pressed)) h.OnPointerExit(PointerData());
+            });
         }
 
         public static void Release(float x, float y)
@@ -58,7 +73,11 @@ namespace UnityEngine
             Input.pointer = new Vector3(x, y, 0f);
             Input.held = false;
             Input.released = true;
-            Frame();
+            World.Frame(() =>
+            {
+                if (pressed != null) PointerUp(pressed, UnderPointer() == pressed);
+                pressed = null;
+            });
             Input.released = false;
         }
 
@@ -87,13 +106,34 @@ namespace UnityEngine
             GameObject go = Find(name) ?? throw new ArgumentException("Click: no active object '" + name + "'");
             World.Frame(() =>
             {
-                var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
-                foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(go)) h.OnPointerDown(data);
-                foreach (IPointerUpHandler h in Handlers<IPointerUpHandler>(go)) h.OnPointerUp(data);
-                foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(go)) h.OnPointerClick(data);
-                Button button = go.GetComponent<Button>();
-                if (button != null && button.enabled && button.interactable && go.activeInHierarchy) button.onClick.Invoke();
+                PointerDown(go);
+                PointerUp(go, true);
             });
+        }
+
+        static PointerEventData PointerData() => new PointerEventData(EventSystem.current) { position = Input.pointer };
+
+        // The topmost UI object under the pointer.
+        static GameObject UnderPointer()
+        {
+            if (EventSystem.current == null) return null;
+            var hits = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(PointerData(), hits);
+            return hits.Count > 0 ? hits[0].gameObject : null;
+        }
+
+        static void PointerDown(GameObject go)
+        {
+            foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(go)) h.OnPointerDown(PointerData());
+        }
+
+        static void PointerUp(GameObject go, bool click)
+        {
+            foreach (IPointerUpHandler h in Handlers<IPointerUpHandler>(go)) h.OnPointerUp(PointerData());
+            if (!click) return;
+            foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(go)) h.OnPointerClick(PointerData());
+            Button button = go.GetComponent<Button>();
+            if (button != null && button.enabled && button.interactable && go.activeInHierarchy) button.onClick.Invoke();
         }
 
         static List<T> Handlers<T>(GameObject go)
@@ -153,6 +193,8 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Logs.Clear();
+            pressed = null;
+            pressedOver = false;
             PlayerPrefs.ClearCache();
             SceneManager.Reset();
             ResetMedia();

@@ -13,10 +13,13 @@ namespace UnityEngine.EventSystems
         void OnDestroy() { if (ReferenceEquals(current, this)) current = null; }
 
         // Active, enabled raycast-target Graphics whose rect (position ± sizeDelta/2, in screen
-        // pixels) holds the pointer, topmost (last in hierarchy order) first.
+        // pixels) holds the pointer, topmost (last in hierarchy order) first. A Graphic outside a
+        // screen-space canvas (a root with a CanvasScaler) lies in the world, under the screen's UI:
+        // its rect is scaled by its lossy scale and seen through the main camera.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
+            var worldResults = new List<RaycastResult>();
             // FindObjectsOfType lists active objects in hierarchy order; walk it backwards.
             Graphic[] graphics = FindObjectsOfType<Graphic>();
             for (int i = graphics.Length - 1; i >= 0; i--)
@@ -24,11 +27,20 @@ namespace UnityEngine.EventSystems
                 Graphic g = graphics[i];
                 RectTransform rect = g.rectTransform;
                 if (!g.raycastTarget || !g.enabled || rect == null) continue;
-                Vector2 d = eventData.position - (Vector2)rect.position;
-                Vector2 half = rect.sizeDelta * 0.5f;
+                Vector2 centre = rect.position, half = rect.sizeDelta * 0.5f;
+                Transform root = rect;
+                while (root.parent != null) root = root.parent;
+                bool world = root.GetComponent<CanvasScaler>() == null && Camera.main != null;
+                if (world)
+                {
+                    centre = Camera.main.WorldToScreenPoint(rect.position);
+                    half = (Vector2)Camera.main.WorldToScreenPoint(rect.position + Vector3.Scale(rect.lossyScale, half)) - centre;
+                }
+                Vector2 d = eventData.position - centre;
                 if (d.x >= -half.x && d.x <= half.x && d.y >= -half.y && d.y <= half.y)
-                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
+                    (world ? worldResults : raycastResults).Add(new RaycastResult { gameObject = g.gameObject });
             }
+            raycastResults.AddRange(worldResults);
         }
     }
 
