@@ -61,7 +61,7 @@ public class BrickManager : MonoBehaviour
 
     private int rowCount = 0;
     private int brickCount = 0;
-    private bool isRowUp, isRevive;
+    private bool isRowUp;
 
     /// <summary>
     /// The pools are made on first use, so the scene fields only need to be set by then.
@@ -180,12 +180,11 @@ public class BrickManager : MonoBehaviour
 
     /// <summary>
     /// Slides everything up by row rows. What ends on the top line, where the next row is made, or
-    /// above it leaves without reward once the slide is over; a revive then stops there, the
-    /// row-up booster hands the turn back.
+    /// above it leaves without reward once the slide is over; then the turn is handed back, which
+    /// saves the game (after a revive too).
     /// </summary>
     public void RowUp(int row, bool isRevive)
     {
-        this.isRevive = isRevive;
         isRowUp = true;
 
         // Who leaves is judged from where each object will end, and applied when the slide ends.
@@ -251,7 +250,7 @@ public class BrickManager : MonoBehaviour
             leavingObjects.Clear();
             SetBrickCount();
 
-            if (!isRevive && stageManager != null)
+            if (stageManager != null)
             {
                 stageManager.NextTurn();
             }

@@ -254,10 +254,16 @@ public class GameOverTests : GameTest
     }
 
     [Fact]
-    public void ReviveByAdIsOfferedOnceAndIsFree()
+    public void ReviveByAdIsOfferedOnceIsFreeAndIsSaved()
     {
         PlayUntilGameOver();
         Revive("ReviveAdsButton");
+        Host.Run(0.5f);  // the lift's end saves
+        Host.Reset();  // a relaunch resumes the lifted board
+        Scenes.Register();
+        LoadGame();
+        Assert.Null(Host.Find("ReviveUI"));
+        Assert.Equal(-240, Lowest());
         DieAgain();
         Assert.Null(Host.Find("ReviveAdsButton"));
         Assert.Equal("150", TextOf("RevivePrice"));
