@@ -205,9 +205,9 @@ public static class GameScene
         Localized(Label("ReviveTitle", revive.transform, 360, 900, "Continue?"), "Revive");
         revive.scoreText = Label("ReviveScore", revive.transform, 360, 820, "0");
         revive.priceText = Label("RevivePrice", revive.transform, 460, 600, "0", 120);
-        revive.adsButton = Btn("ReviveAdsButton", revive.transform, 360, 720, 300, 90, "Watch a video", revive.ReviveAds);
-        revive.coinButton = Btn("ReviveCoinButton", revive.transform, 300, 600, 180, 90, "Coins", revive.ReviveCoin);
-        Btn("GiveUpButton", revive.transform, 360, 460, 300, 90, "Give up", revive.GiveUp, "GiveUp");
+        revive.adsButton = Btn("ReviveAdsButton", revive.transform, 360, 720, 300, 90, "Watch a video", revive.ReviveAds, null, false);
+        revive.coinButton = Btn("ReviveCoinButton", revive.transform, 300, 600, 180, 90, "Coins", revive.ReviveCoin, null, false);
+        Btn("GiveUpButton", revive.transform, 360, 460, 300, 90, "Give up", revive.GiveUp, "GiveUp", false);
         stage.reviveUI = revive;
 
         ResultUI result = Popup<ResultUI>("ResultUI", canvas);
@@ -217,8 +217,8 @@ public static class GameScene
         result.medalImage = Picture("ResultMedal", result.transform, 360, 730, 100, 100, "Medal0");
         result.medalSprites = new[] { Art("Medal0"), Art("Medal1"), Art("Medal2"), Art("Medal3") };
         result.newBest = Localized(Label("NewBest", result.transform, 360, 650, "New best!"), "NewBest").gameObject;
-        Btn("HomeButton", result.transform, 260, 520, 180, 90, "Home", result.Home, "Home");
-        Btn("RetryButton", result.transform, 460, 520, 180, 90, "Retry", result.Retry, "Retry");
+        Btn("HomeButton", result.transform, 260, 520, 180, 90, "Home", result.Home, "Home", false);
+        Btn("RetryButton", result.transform, 460, 520, 180, 90, "Retry", result.Retry, "Retry", false);
         stage.resultUI = result;
     }
 

@@ -66,11 +66,12 @@ public static class Scenes
         return image;
     }
 
-    /// <summary>A UI button with its Text label (a localized one when code is given) and click sound.</summary>
-    public static Button Btn(string name, Transform parent, float x, float y, float w, float h, string label, UnityAction onClick, string code = null)
+    /// <summary>A UI button with its Text label (a localized one when code is given) and, unless its click plays
+    /// its own sound, a SoundButton.</summary>
+    public static Button Btn(string name, Transform parent, float x, float y, float w, float h, string label, UnityAction onClick, string code = null, bool clickSound = true)
     {
         Button button = Picture(name, parent, x, y, w, h, "Button", true).gameObject.AddComponent<Button>();
-        button.gameObject.AddComponent<SoundButton>().soundName = "Button";
+        if (clickSound) button.gameObject.AddComponent<SoundButton>().soundName = "Button";
         Text text = Label("Label", button.transform, x, y, label, w, h);
         if (code != null) Localized(text, code);
         if (onClick != null) button.onClick.AddListener(onClick);

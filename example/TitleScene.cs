@@ -10,6 +10,7 @@ public static class TitleScene
     public static void Build()
     {
         MainCamera(0, 0, 640);
+        Add<SoundManager>("SoundManager");  // applies the saved mute at start
         Localization localization = Add<Localization>("Localization");
         localization.defaultFont = new Font("Arial");
         Transform canvas = Common();
@@ -38,14 +39,14 @@ public static class TitleScene
         title.buttonClip = Sfx("Button");
         title.admobBanner = "Default";
 
-        Btn("PlayButton", canvas, 360, 620, 300, 100, "PLAY", () => startUI.Show(), "Play");
+        Btn("PlayButton", canvas, 360, 620, 300, 100, "PLAY", () => startUI.Show(), "Play", false);
         title.leaderImage = Btn("LeaderboardButton", canvas, 120, 460, 100, 100, "Rank", title.ShowLeaderboard).GetComponent<Image>();
         title.achieveImage = Btn("AchievementButton", canvas, 240, 460, 100, 100, "Achieve", title.ShowAchievement).GetComponent<Image>();
         title.leaderSprites = title.achieveSprites = new[] { Art("GameCenter"), Art("PlayGames") };
         Btn("WebButton", canvas, 360, 460, 100, 100, "Web", () => title.ShowWebView("https://example.com/bricks"));
         Btn("ShareButton", canvas, 480, 460, 100, 100, "Share", title.SharedApp);
         Btn("CrossButton", canvas, 600, 460, 100, 100, "More", () => crossUI.Show(), "MoreGames");
-        Btn("CopyrightButton", canvas, 240, 330, 200, 80, "(c)", () => copyrightUI.Show());
+        Btn("CopyrightButton", canvas, 240, 330, 200, 80, "(c)", () => copyrightUI.Show(), null, false);
         Btn("SupportersButton", canvas, 480, 330, 200, 80, "Supporters", () => supporters.Show(), "Supporters");
         string[] languages = { "English", "Korean" };
         for (int i = 0; i < 2; i++)
@@ -62,9 +63,9 @@ public static class TitleScene
         startUI.titleManager = title;
         startUI.beginInfo = Localized(Label("BeginInfo", startUI.transform, 360, 800, ""), "BeginInfo").GetComponent<LocalizeText>();
         startUI.priceText = Label("StartPrice", startUI.transform, 360, 740, " 0");
-        startUI.continueButton = Btn("StartContinue", startUI.transform, 360, 600, 300, 90, "Continue", startUI.ContinueGame, "Continue");
-        Btn("StartFromOne", startUI.transform, 360, 480, 300, 90, "From stage 1", () => title.PlayGame(0), "NewGame");
-        Btn("StartClose", startUI.transform, 360, 360, 300, 90, "Close", startUI.Hide, "Close");
+        startUI.continueButton = Btn("StartContinue", startUI.transform, 360, 600, 300, 90, "Continue", startUI.ContinueGame, "Continue", false);
+        Btn("StartFromOne", startUI.transform, 360, 480, 300, 90, "From stage 1", () => title.PlayGame(0), "NewGame", false);
+        Btn("StartClose", startUI.transform, 360, 360, 300, 90, "Close", startUI.Hide, "Close", false);
 
         crossUI = Popup<CrossUI>("CrossUI", canvas);
         crossUI.platform = Picture("CrossPlatform", crossUI.transform, 360, 780, 200, 80, null);
@@ -80,7 +81,7 @@ public static class TitleScene
         copyrightUI = Popup<CopyrightUI>("CopyrightUI", canvas);
         Label("CopyrightText", copyrightUI.transform, 360, 780, "(c) Example Studio. Placeholder art and sound.", 600);
         Btn("CopyrightWeb", copyrightUI.transform, 360, 600, 300, 90, "Web site", () => copyrightUI.OpenWeb("https://example.com/copyright"));
-        Btn("CopyrightClose", copyrightUI.transform, 360, 480, 300, 90, "Close", copyrightUI.Hide, "Close");
+        Btn("CopyrightClose", copyrightUI.transform, 360, 480, 300, 90, "Close", copyrightUI.Hide, "Close", false);
 
         supporters = Popup<SupporterPanel>("SupporterPanel", canvas);
         supporters.rtPopup = Rect("SupporterPopup", supporters.transform, 360, 640, 640, 1000);

@@ -114,6 +114,7 @@ public class SoundManager : MonoBehaviour
 		{
 			poolAudio[i].mute = isMute;
 		}
+		Garroren.Controllers.SoundController.Instance.SetMute(isMute);
 		
 		// Stored as 1 or 0 under "Mute"; IsMute treats any value other than 1 as unmuted.
 		PlayerPrefs.SetInt("Mute", isMute ? 1 : 0);

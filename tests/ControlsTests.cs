@@ -8,20 +8,31 @@ public class SoundControlsTests : GameTest
 {
     const string ButtonSfx = "AudioSource SFX: PlayOneShot Button";
 
+    static int Sounds() => Host.Logs.Count(log => log.StartsWith("AudioSource"));
+
     [Fact]
-    public void ButtonClickPlaysItsNamedClipUnlessMuted()
+    public void SoundOffSilencesEveryClickAfterARestartTooAndSoundOnLetsEachSoundOnce()
     {
         Host.Load("Title");
         Host.Frame();
-        Host.Click("CopyrightButton");
-        Assert.Contains(ButtonSfx, Host.Logs);
+        Host.Click("SoundOffButton");
+        Host.Reset();  // a relaunch with the same save folder
+        Scenes.Register();
+        Host.Load("Title");
+        Host.Frame();
+        Host.Click("WebButton");  // its SoundButton plays through SoundController
+        Host.Click("CopyrightButton");  // CopyrightUI plays through SoundManager
+        Assert.Equal(0, Sounds());
 
-        Host.Logs.Clear();
-        SoundController.Instance.SetMute(true);
         Host.Click("CopyrightClose");
-        SoundController.Instance.SetMute(false);
+        Host.Click("SoundOnButton");
+        Host.Logs.Clear();
+        Host.Click("WebButton");
+        Assert.Equal(new[] { ButtonSfx }, Host.Logs.Where(log => log.StartsWith("AudioSource")));
+        Host.Click("CopyrightButton");
+        Assert.Equal(2, Sounds());
         SoundController.Instance.PlaySFX("NoSuchSound");
-        Assert.DoesNotContain(Host.Logs, log => log.Contains("PlayOneShot"));
+        Assert.Equal(2, Sounds());
     }
 
     [Fact]
@@ -38,20 +49,12 @@ public class SoundControlsTests : GameTest
     }
 
     [Fact]
-    public void SoundManagerReusesASourcePerClipAndKeepsMute()
+    public void SoundManagerReusesASourcePerClip()
     {
         SoundManager.Instance.PlaySound(Scenes.Sfx("Coin"));
         SoundManager.Instance.PlaySound(Scenes.Sfx("Coin"));
         Assert.Equal(1, SoundManager.Instance.transform.childCount);
         Assert.Contains("AudioSource Audio 1: Play Coin", Host.Logs);
-
-        Host.Load("Title");
-        Host.Frame();
-        Host.Click("SoundOffButton");
-        Host.Reset();  // a relaunch with the same save folder
-        SoundManager.Instance.PlaySound(Scenes.Sfx("Coin"));
-        Assert.True(SoundManager.Instance.IsMute());
-        Assert.DoesNotContain("AudioSource Audio 1: Play Coin", Host.Logs);
     }
 }
 

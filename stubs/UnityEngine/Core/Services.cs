@@ -202,7 +202,7 @@ namespace UnityEngine
         static void Write(object message, TextWriter console)
         {
             string text = message?.ToString() ?? "Null";
-            Host.Log(text);
+            Host.Logs.Add(text);
             console.WriteLine(text);
         }
     }
