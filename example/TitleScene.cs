@@ -13,6 +13,7 @@ public static class TitleScene
         Add<SoundManager>("SoundManager");  // applies the saved mute at start
         Localization localization = Add<Localization>("Localization");
         localization.defaultFont = new Font("Arial");
+        localization.customFonts.Add(new LocalizeFont { language = "Korean", font = new Font("NanumGothic") });
         Transform canvas = Common();
         ScreenScaler scaler = Add<ScreenScaler>("ScreenScaler");
         scaler.aspectRatio = new Vector2Int(9, 16);

@@ -101,10 +101,18 @@ public class BrickManager : MonoBehaviour
                 Vector3 position = ParsePosition(info.position);
                 switch (info.etc)
                 {
-                    case 0: Spawn(brickPool, bricks, position.x, position.y).Init(this, info.hp, info.type); break;
-                    case 1: Spawn(bonusPool, bonuses, position.x, position.y).Init(this, info.type); break;
-                    case 2: Spawn(crowPool, crows, position.x, position.y).Init(this, info.hp); break;
-                    case 3: Spawn(thunderPool, thunders, position.x, position.y).Init(this); break;
+                    case 0:
+                        Spawn(brickPool, bricks, position.x, position.y).Init(this, info.hp, info.type);
+                        break;
+                    case 1:
+                        Spawn(bonusPool, bonuses, position.x, position.y).Init(this, info.type);
+                        break;
+                    case 2:
+                        Spawn(crowPool, crows, position.x, position.y).Init(this, info.hp);
+                        break;
+                    case 3:
+                        Spawn(thunderPool, thunders, position.x, position.y).Init(this);
+                        break;
                 }
             }
         }
@@ -122,7 +130,13 @@ public class BrickManager : MonoBehaviour
         CreatePools();
         Vector3 lastPosition = stageManager != null ? stageManager.GetLastPosition() : Vector3.zero;
         foreach (Dummy dummy in Active(dummies)) dummy.Pickup(lastPosition);
-        foreach (Thunder thunder in Active(thunders)) { if (thunder.IsStruck()) RemoveThunder(thunder); }
+        foreach (Thunder thunder in Active(thunders))
+        {
+            if (thunder.IsStruck())
+            {
+                RemoveThunder(thunder);
+            }
+        }
 
         rowCount += 1;
         if (stageManager != null) stageManager.UpdateRow(rowCount);
@@ -167,10 +181,18 @@ public class BrickManager : MonoBehaviour
             float x = startX + rowStep * i;
             switch (cells[i])
             {
-                case Cell.Normal: Spawn(brickPool, bricks, x, topLine).Init(this, rowCount, 0); break;
-                case Cell.Coin: Spawn(brickPool, bricks, x, topLine).Init(this, rowCount, 1); break;
-                case Cell.Iron: Spawn(brickPool, bricks, x, topLine).Init(this, rowCount * 2, 2); break;
-                case Cell.Thunder: Spawn(thunderPool, thunders, x, topLine).Init(this); break;
+                case Cell.Normal:
+                    Spawn(brickPool, bricks, x, topLine).Init(this, rowCount, 0);
+                    break;
+                case Cell.Coin:
+                    Spawn(brickPool, bricks, x, topLine).Init(this, rowCount, 1);
+                    break;
+                case Cell.Iron:
+                    Spawn(brickPool, bricks, x, topLine).Init(this, rowCount * 2, 2);
+                    break;
+                case Cell.Thunder:
+                    Spawn(thunderPool, thunders, x, topLine).Init(this);
+                    break;
             }
 
             if (i == bonusColumn) Spawn(bonusPool, bonuses, x, topLine).Init(this, 0);
@@ -190,10 +212,37 @@ public class BrickManager : MonoBehaviour
         // Who leaves is judged from where each object will end, and applied when the slide ends.
         leavingObjects.Clear();
         float limit = topLine - rowStep * 0.5f - rowStep * row;
-        foreach (Bonus bonus in Active(bonuses)) { if (bonus.transform.position.y > limit) leavingObjects.Add(bonus); bonus.Move(row); }
-        foreach (Crow crow in Active(crows)) { if (crow.transform.position.y > limit) leavingObjects.Add(crow); crow.Move(row); }
-        foreach (Thunder thunder in Active(thunders)) { if (thunder.transform.position.y > limit) leavingObjects.Add(thunder); thunder.Move(row); }
-        foreach (Brick brick in Active(bricks)) { if (brick.transform.position.y > limit) leavingObjects.Add(brick); }
+        foreach (Bonus bonus in Active(bonuses))
+        {
+            if (bonus.transform.position.y > limit)
+            {
+                leavingObjects.Add(bonus);
+            }
+            bonus.Move(row);
+        }
+        foreach (Crow crow in Active(crows))
+        {
+            if (crow.transform.position.y > limit)
+            {
+                leavingObjects.Add(crow);
+            }
+            crow.Move(row);
+        }
+        foreach (Thunder thunder in Active(thunders))
+        {
+            if (thunder.transform.position.y > limit)
+            {
+                leavingObjects.Add(thunder);
+            }
+            thunder.Move(row);
+        }
+        foreach (Brick brick in Active(bricks))
+        {
+            if (brick.transform.position.y > limit)
+            {
+                leavingObjects.Add(brick);
+            }
+        }
 
         MoveBricks(row);
     }

@@ -94,9 +94,9 @@ public class Tween : MonoBehaviour
     {
         if (isRealTime)
         {
-            // Real time keeps running while Time.timeScale is 0. The first step of a run
-            // (runningTime 0) counts one frame, not every second since startup.
-            runningTime += runningTime == 0f ? Time.unscaledDeltaTime : Time.realtimeSinceStartup - lastRealTime;
+            // Real time keeps running while Time.timeScale is 0. Each step counts one unscaled
+            // frame, so the time before the start or during a pause is not counted.
+            runningTime += Time.unscaledDeltaTime;
             lastRealTime = Time.realtimeSinceStartup;
         }
         else

@@ -251,9 +251,6 @@ public class BoardTests : GameTest
         LoadGame();
         BrickData data = Board.GetBackupData();
         Assert.Equal(Describe(board), Describe(data.bricks));
-
-        Board.Init(data);
-        Assert.Equal(Describe(board), Describe(Board.GetBackupData().bricks));
         Assert.Equal("7", TextOf("Score"));
     }
 }

@@ -69,10 +69,12 @@ public class LanguageControlsTests : GameTest
         Host.Frame();
         Assert.Equal("PLAY", TextOf("PlayButton/Label"));
         Assert.Equal("Logo", Logo);
+        Assert.Equal("Arial", Get<Text>("PlayButton/Label").font.name);
 
         Host.Click("KoreanButton");
         Assert.Equal("시작", TextOf("PlayButton/Label"));
         Assert.Equal("LogoKorean", Logo);
+        Assert.Equal("NanumGothic", Get<Text>("PlayButton/Label").font.name);
 
         Host.Reset();
         Host.Load("Title");

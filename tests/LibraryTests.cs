@@ -125,7 +125,7 @@ public class LibraryTweenTests : GameTest
     }
 
     [Fact]
-    public void RealTimeTweenStartedLateTakesItsFullTimeWhilePaused()
+    public void RealTimeTweenStartedLateTakesItsFullTimeWhilePausedAndCountsNoPause()
     {
         Host.Run(5);
         Time.timeScale = 0;
@@ -133,7 +133,12 @@ public class LibraryTweenTests : GameTest
         tween.isRealTime = true;
         Host.Run(0.5f);
         Assert.InRange(tween.transform.position.x, 3, 7);
-        Host.Run(0.7f);
+        tween.TweenPause();
+        Host.Run(2);
+        tween.TweenStart();
+        Host.Run(0.1f);
+        Assert.InRange(tween.transform.position.x, 3, 8);
+        Host.Run(0.6f);
         Assert.Equal(10, tween.transform.position.x, 2);
     }
 

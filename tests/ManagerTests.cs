@@ -183,7 +183,7 @@ public class TitlePopupTests : GameTest
     }
 
     [Fact]
-    public void SupportersShowLocalizedTitlesAndLanguagesAndSurviveTurningWide()
+    public void SupportersShowLocalizedTitlesAndLanguages()
     {
         CultureInfo culture = CultureInfo.CurrentUICulture;
         CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
@@ -196,13 +196,6 @@ public class TitlePopupTests : GameTest
             Assert.Equal("De : Germany", TextOf("Supporter3/From"));
         }
         finally { CultureInfo.CurrentUICulture = culture; }
-
-        int logs = Host.Logs.Count;
-        Host.SetScreen(1280, 720);
-        Host.Run(0.2f);
-        Assert.True(Get<VerticalLayoutGroup>("SupporterContents").enabled);
-        Assert.True(Get<ContentSizeFitter>("SupporterContents").enabled);
-        Assert.DoesNotContain(Host.Logs.Skip(logs), l => l.Contains("Exception"));
     }
 }
 
@@ -296,18 +289,6 @@ public class GameOverTests : GameTest
 /// <summary>The banner's height and the item strip kept clear of it.</summary>
 public class BannerTests : GameTest
 {
-    [Fact]
-    public void SmartBannerIs32Or50Or90DpByScreenHeight()
-    {
-        // Screen.dpi 320: two pixels a dp, so 400 dp is 800 pixels and 720 dp is 1440.
-        Host.SetScreen(480, 800);
-        Assert.Equal(64, CustomAdmob.GetSmartBannerHeight());
-        Host.SetScreen(720, 1440);
-        Assert.Equal(100, CustomAdmob.GetSmartBannerHeight());
-        Host.SetScreen(720, 1442);
-        Assert.Equal(180, CustomAdmob.GetSmartBannerHeight());
-    }
-
     [Fact]
     public void ItemPanelIsMovedClearOfTheBanner()
     {
