@@ -22,7 +22,6 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
         Bottom
     }
 

@@ -15,8 +15,6 @@ namespace UnityEngine
             set { if (this is Component c && c.go != null) c.go.name = value; else m_Name = value; }
         }
 
-        public override string ToString() => name + " (" + GetType().FullName + ")";
-
         // As Unity: a destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b)
         {

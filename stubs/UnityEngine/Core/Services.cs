@@ -166,7 +166,6 @@ namespace UnityEngine
                         cache[entry.Name] = typed.Name switch
                         {
                             "int" => typed.Value.GetInt32(),
-                            "float" => typed.Value.GetSingle(),
                             _ => (object)typed.Value.GetString()
                         };
                 return cache;
@@ -184,7 +183,7 @@ namespace UnityEngine
         {
             var file = new Dictionary<string, Dictionary<string, object>>();
             foreach (var pair in Prefs)
-                file[pair.Key] = new Dictionary<string, object> { [pair.Value is int ? "int" : pair.Value is float ? "float" : "string"] = pair.Value };
+                file[pair.Key] = new Dictionary<string, object> { [pair.Value is int ? "int" : "string"] = pair.Value };
             File.WriteAllText(FilePath, JsonSerializer.Serialize(file));
         }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
         [SerializeField] AudioClip m_Clip;
         public float volume = 1f;
         public bool mute, loop;
-        public bool playOnAwake = true;
 
         bool playing, paused;
         float start, pausedAt, oneShotEnd;
@@ -66,7 +65,6 @@ namespace UnityEngine
             paused = false;
         }
 
-        void OnEnable() { if (playOnAwake && m_Clip != null) Play(); }
         void OnDisable() => Stop();
     }
 

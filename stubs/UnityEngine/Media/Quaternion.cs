@@ -1,10 +1,9 @@
 // Stand-in for Unity's engine: Quaternion (Euler angles in Unity's Z, X, Y order).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -125,11 +124,5 @@ namespace UnityEngine
             Vector3 t = 2f * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-
-        public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
-        public override bool Equals(object o) => o is Quaternion q && Equals(q);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() =>
-            string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         readonly string m_Text;
         public TextAsset(string text) { m_Text = text ?? ""; }
         public string text => m_Text;
-        public override string ToString() => m_Text;
     }
 
     // Paths are relative to the Resources folder, without extension. TextAsset: any text file;

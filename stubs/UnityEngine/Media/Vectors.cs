@@ -33,12 +33,9 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
         public bool Equals(Vector2 o) => x.Equals(o.x) && y.Equals(o.y);
-        public override bool Equals(object o) => o is Vector2 v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
     }
 
-    public struct Vector3 : IEquatable<Vector3>
+    public struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -70,22 +67,13 @@ namespace UnityEngine
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
-        public bool Equals(Vector3 o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z);
-        public override bool Equals(object o) => o is Vector3 v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
     [Serializable]
-    public struct Vector2Int : IEquatable<Vector2Int>
+    public struct Vector2Int
     {
         public int x, y;
         public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-        public static bool operator ==(Vector2Int a, Vector2Int b) => a.x == b.x && a.y == b.y;
-        public static bool operator !=(Vector2Int a, Vector2Int b) => !(a == b);
-        public bool Equals(Vector2Int o) => this == o;
-        public override bool Equals(object o) => o is Vector2Int v && this == v;
-        public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({x}, {y})";
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal readonly int id = ++lastId;
         static int lastId;
 
@@ -37,7 +36,7 @@ namespace UnityEngine
         // The Rigidbody2D on this object or the nearest parent that has one.
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
-        internal Vector2 WorldCenter => (Vector2)transform.position + offset;
+        internal Vector2 WorldCenter => (Vector2)transform.position;
         internal bool IsLive => this != null && enabled && gameObject.activeInHierarchy;
     }
 
