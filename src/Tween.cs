@@ -31,7 +31,6 @@ public class Tween : MonoBehaviour
     public UnityEngine.Events.UnityEvent CompleteAction;
 
     private float runningTime;
-    private float lastRealTime;
     private float percentage;
 
     private bool isStart;
@@ -97,7 +96,6 @@ public class Tween : MonoBehaviour
             // Real time keeps running while Time.timeScale is 0. Each step counts one unscaled
             // frame, so the time before the start or during a pause is not counted.
             runningTime += Time.unscaledDeltaTime;
-            lastRealTime = Time.realtimeSinceStartup;
         }
         else
         {

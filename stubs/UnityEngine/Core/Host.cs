@@ -16,9 +16,6 @@ namespace UnityEngine
         // Every Debug message and engine event since Reset.
         public static readonly List<string> Logs = new List<string>();
 
-        // An engine event (a sound played, a platform screen shown): printed and kept as Debug.Log does.
-        public static void Log(string message) => Debug.Log(message);
-
         public static void Register(string scene, Action build) => SceneManager.builders[scene] = build;
 
         // As SceneManager.LoadScene, done at once.

@@ -37,7 +37,7 @@ namespace UnityEngine
         {
             if (m_Clip == null || !CanPlay()) return;
             playing = true; paused = false; start = Time.unscaledTime;
-            Host.Log("AudioSource " + gameObject.name + ": Play " + m_Clip.name);
+            Debug.Log("AudioSource " + gameObject.name + ": Play " + m_Clip.name);
         }
 
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
@@ -45,7 +45,7 @@ namespace UnityEngine
         {
             if (clip == null || !CanPlay()) return;
             oneShotEnd = System.Math.Max(oneShotEnd, Time.unscaledTime + clip.length);
-            Host.Log("AudioSource " + gameObject.name + ": PlayOneShot " + clip.name);
+            Debug.Log("AudioSource " + gameObject.name + ": PlayOneShot " + clip.name);
         }
 
         public void Stop() { playing = false; paused = false; oneShotEnd = 0f; }

@@ -108,7 +108,7 @@ namespace UnityEngine
         public static void LoadAchievements(Action<IAchievement[]> callback) =>
             callback?.Invoke(user.authenticated ? achievements.ToArray<IAchievement>() : new IAchievement[0]);
 
-        public static void ShowLeaderboardUI() => Host.Log("Social: ShowLeaderboardUI");
-        public static void ShowAchievementsUI() => Host.Log("Social: ShowAchievementsUI");
+        public static void ShowLeaderboardUI() => Debug.Log("Social: ShowLeaderboardUI");
+        public static void ShowAchievementsUI() => Debug.Log("Social: ShowAchievementsUI");
     }
 }

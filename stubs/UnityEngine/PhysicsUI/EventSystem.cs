@@ -20,6 +20,7 @@ namespace UnityEngine.EventSystems
         {
             raycastResults.Clear();
             var worldResults = new List<RaycastResult>();
+            Camera camera = Camera.main;
             // FindObjectsOfType lists active objects in hierarchy order; walk it backwards.
             Graphic[] graphics = FindObjectsOfType<Graphic>();
             for (int i = graphics.Length - 1; i >= 0; i--)
@@ -30,11 +31,11 @@ namespace UnityEngine.EventSystems
                 Vector2 centre = rect.position, half = rect.sizeDelta * 0.5f;
                 Transform root = rect;
                 while (root.parent != null) root = root.parent;
-                bool world = root.GetComponent<CanvasScaler>() == null && Camera.main != null;
+                bool world = root.GetComponent<CanvasScaler>() == null && camera != null;
                 if (world)
                 {
-                    centre = Camera.main.WorldToScreenPoint(rect.position);
-                    half = (Vector2)Camera.main.WorldToScreenPoint(rect.position + Vector3.Scale(rect.lossyScale, half)) - centre;
+                    centre = camera.WorldToScreenPoint(rect.position);
+                    half = (Vector2)camera.WorldToScreenPoint(rect.position + Vector3.Scale(rect.lossyScale, half)) - centre;
                 }
                 Vector2 d = eventData.position - centre;
                 if (d.x >= -half.x && d.x <= half.x && d.y >= -half.y && d.y <= half.y)
