@@ -16,6 +16,7 @@ public class SoundControlsTests : GameTest
         Host.Load("Title");
         Host.Frame();
         Host.Click("SoundOffButton");
+        Assert.Equal(0, Sounds());
         Host.Reset();  // a relaunch with the same save folder
         Scenes.Register();
         Host.Load("Title");
@@ -25,14 +26,14 @@ public class SoundControlsTests : GameTest
         Assert.Equal(0, Sounds());
 
         Host.Click("CopyrightClose");
-        Host.Click("SoundOnButton");
         Host.Logs.Clear();
-        Host.Click("WebButton");
+        Host.Click("SoundOnButton");  // its Button unmutes before its SoundButton sounds
         Assert.Equal(new[] { ButtonSfx }, Host.Logs.Where(log => log.StartsWith("AudioSource")));
+        Host.Click("WebButton");
         Host.Click("CopyrightButton");
-        Assert.Equal(2, Sounds());
+        Assert.Equal(3, Sounds());
         SoundController.Instance.PlaySFX("NoSuchSound");
-        Assert.Equal(2, Sounds());
+        Assert.Equal(3, Sounds());
     }
 
     [Fact]
@@ -46,6 +47,13 @@ public class SoundControlsTests : GameTest
         Assert.False(bgm.isPlaying);
         SoundController.Instance.SetMute(false);
         Assert.True(bgm.isPlaying);
+
+        SoundController.Instance.SetMute(true);
+        SoundController.Instance.PlayBGM(Scenes.Sfx("Coin"), 0.5f);  // asked for while muted
+        Assert.False(bgm.isPlaying);
+        SoundController.Instance.SetMute(false);
+        Assert.True(bgm.isPlaying && bgm.loop);
+        Assert.Equal(0.5f, bgm.volume);
     }
 
     [Fact]

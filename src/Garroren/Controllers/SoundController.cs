@@ -43,6 +43,9 @@ namespace Garroren.Controllers
                     bgm.Pause();
                 } else if (!value) {
                     bgm.UnPause();
+                    if (bgm.isPlaying == false) {
+                        bgm.Play();
+                    }
                 }
                 bgm.mute = value;
             }
@@ -62,9 +65,9 @@ namespace Garroren.Controllers
 
             if (bgm.clip != clip) {
                 bgm.clip = clip;
+                bgm.loop = true;
+                bgm.volume = volume;
                 if (isMute == false) {
-                    bgm.loop = true;
-                    bgm.volume = volume;
                     bgm.Play();
                 }
             } else {

@@ -37,7 +37,7 @@ namespace UnityEngine
 
         // Pointer in screen pixels, mouse button 0: each call is one frame. As Unity's EventSystem does for a mouse,
         // after Update the UI object under a press gets pointer down, pointer exit when the pointer leaves it, and
-        // pointer up on release, with the click (and its Button's onClick) only when released over it.
+        // pointer up on release, with the click (a Button's onClick among them) only when released over it.
         static GameObject pressed;
         static bool pressedOver;
 
@@ -97,7 +97,7 @@ namespace UnityEngine
             Input.keysUp.Remove(key);
         }
 
-        // One frame in which, after Update, the object gets pointer down, up and click, then its Button's onClick.
+        // One frame in which, after Update, the object gets pointer down, up and click.
         public static void Click(string name)
         {
             GameObject go = Find(name) ?? throw new ArgumentException("Click: no active object '" + name + "'");
@@ -129,8 +129,6 @@ namespace UnityEngine
             foreach (IPointerUpHandler h in Handlers<IPointerUpHandler>(go)) h.OnPointerUp(PointerData());
             if (!click) return;
             foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(go)) h.OnPointerClick(PointerData());
-            Button button = go.GetComponent<Button>();
-            if (button != null && button.enabled && button.interactable && go.activeInHierarchy) button.onClick.Invoke();
         }
 
         static List<T> Handlers<T>(GameObject go)

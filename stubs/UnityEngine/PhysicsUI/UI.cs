@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine: UI components (data only; nothing is drawn).
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -33,13 +34,18 @@ namespace UnityEngine.UI
         public Transition transition = Transition.ColorTint;
     }
 
-    // onClick is invoked by the host's Click, not by a pointer handler of the button.
-    public class Button : Selectable
+    // A click reaches the button among the object's other pointer-click handlers, in component order.
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (enabled && interactable && gameObject.activeInHierarchy) onClick.Invoke();
+        }
     }
 
     [Serializable]
