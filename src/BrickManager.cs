@@ -144,9 +144,7 @@ public class BrickManager : MonoBehaviour
         CreateRow();
         SetBrickCount();
 
-        foreach (Bonus bonus in Active(bonuses)) bonus.Move(0);
-        foreach (Crow crow in Active(crows)) crow.Move(0);
-        foreach (Thunder thunder in Active(thunders)) thunder.Move(0);
+        MoveItems(0);
 
         isRowUp = false;
         MoveBricks(0);
@@ -212,39 +210,25 @@ public class BrickManager : MonoBehaviour
         // Who leaves is judged from where each object will end, and applied when the slide ends.
         leavingObjects.Clear();
         float limit = topLine - rowStep * 0.5f - rowStep * row;
-        foreach (Bonus bonus in Active(bonuses))
-        {
-            if (bonus.transform.position.y > limit)
-            {
-                leavingObjects.Add(bonus);
-            }
-            bonus.Move(row);
-        }
-        foreach (Crow crow in Active(crows))
-        {
-            if (crow.transform.position.y > limit)
-            {
-                leavingObjects.Add(crow);
-            }
-            crow.Move(row);
-        }
-        foreach (Thunder thunder in Active(thunders))
-        {
-            if (thunder.transform.position.y > limit)
-            {
-                leavingObjects.Add(thunder);
-            }
-            thunder.Move(row);
-        }
-        foreach (Brick brick in Active(bricks))
-        {
-            if (brick.transform.position.y > limit)
-            {
-                leavingObjects.Add(brick);
-            }
-        }
+        AddLeaving(bonuses, limit);
+        AddLeaving(crows, limit);
+        AddLeaving(thunders, limit);
+        AddLeaving(bricks, limit);
 
+        MoveItems(row);
         MoveBricks(row);
+    }
+
+    void AddLeaving<T>(List<T> list, float limit) where T : MonoBehaviour
+    {
+        leavingObjects.AddRange(Active(list).FindAll(item => item.transform.position.y > limit));
+    }
+
+    void MoveItems(int row)
+    {
+        foreach (Bonus bonus in Active(bonuses)) bonus.Move(row);
+        foreach (Crow crow in Active(crows)) crow.Move(row);
+        foreach (Thunder thunder in Active(thunders)) thunder.Move(row);
     }
 
     /// <summary>
