@@ -70,7 +70,8 @@ public class Brick : MonoBehaviour
 
         isAnimation = false;
         // Special bricks replay their sprite animation every 2 seconds, starting 2 seconds after
-        // Init.
+        // Init. A pooled brick drops the repeat of its earlier Init first.
+        CancelInvoke("ChangeSprite");
         if(brickType != 0)
             InvokeRepeating("ChangeSprite", 2, 2);
 

@@ -32,7 +32,10 @@ public class ClearUI : MonoBehaviour
 
 		if(clearInfos != null && clearInfos.Length > type)
 		{
-        	clearInfos[type].SetActive(true);
+			for(int i = 0; i < clearInfos.Length; i++)
+			{
+				clearInfos[i].SetActive(i == type);
+			}
 		}
 
         // A repeated Show cancels the pending Hide so the banner stays a full three seconds after

@@ -40,6 +40,8 @@ public class StartUI : PopupBase
         // 최고기록 가져오기
         int bestScore = GameManager.Instance.GetBestScore();
         int coin = GameManager.Instance.GetCoin();
+        continueValue = 0;
+        continuePrice = 0;
 
         // One start option exists per 5 points of best score. The popup only applies when max is
         // at least 2, so best score must be at least 10.

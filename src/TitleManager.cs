@@ -150,7 +150,7 @@ public class TitleManager : MonoBehaviour
 				{
 					form = "{0}위";
 				}
-				else if(rank > 10 && rank < 20)
+				else if(rank % 100 > 10 && rank % 100 < 20)
 				{
 					form = "{0}th";
 				}

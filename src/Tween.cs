@@ -104,8 +104,8 @@ public class Tween : MonoBehaviour
 
         if (isReverse)
         {
-            // Reverse counts runningTime again from 0: with time 2 and 0.5 seconds run, percentage
-            // is 0.75.
+            // Reverse counts runningTime on from the forward leg's time left, so percentage goes back
+            // from where it was: with time 2 and 0.5 seconds counted, percentage is 0.75.
             percentage = 1 - runningTime / time;
         }
         else
@@ -225,7 +225,7 @@ public class Tween : MonoBehaviour
     public void Reverse()
     {
         isReverse = true;
-        runningTime = 0f;
+        runningTime = (1 - percentage) * time;
         Apply(percentage);
         isComplete = false;
 

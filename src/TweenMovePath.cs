@@ -42,7 +42,7 @@ public class TweenMovePath : Tween
 			path = PathControlPointGenerator(nodes);
 		}
 
-        transform.position = path[0];
+        transform.position = path[1];
     }
 	#endregion
 

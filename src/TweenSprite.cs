@@ -35,10 +35,10 @@ public class TweenSprite : Tween {
     {
         float value = Mathf.Lerp(0f, 1f, percentage);
 
-		if(spriteRenderer != null)
+		if(spriteRenderer != null && sprites != null && sprites.Length > 0)
 		{
             // Truncation means the last sprite shows only at exactly 1: with 4 sprites, 0.99 gives
-            // index 2. An empty array makes the index -1.
+            // index 2.
             int index = (int)((sprites.Length - 1) * Mathf.Clamp(value, 0.0f, 1.0f));
 			if(sprites[index] != null)
 			{

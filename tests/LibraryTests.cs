@@ -33,7 +33,11 @@ public class LibraryTweenTests : GameTest
         moveTo.startPosition = new Vector3(0, 5, 0);
         TweenMovePath path = Make<TweenMovePath>();
         path.nodes = new[] { Vector3.zero, new Vector3(2, 0, 0), new Vector3(2, 2, 0) };
+        TweenMovePath idle = Make<TweenMovePath>();
+        idle.nodes = path.nodes;
+        idle.isAutoStart = false;
         Host.Run(1.2f);
+        Near(Vector3.zero, idle.transform.position);  // waits on the first node
         Near(new Vector3(4, 2, 0), move.transform.position);
         Near(new Vector3(10, 0, 0), moveTo.transform.position);
         Near(new Vector3(2, 2, 0), path.transform.position);
@@ -100,6 +104,12 @@ public class LibraryTweenTests : GameTest
         Host.Run(1);
         Assert.Equal(10, tween.transform.position.x, 2);
         Assert.Equal(3, completed);
+        tween.TweenReset();
+        Host.Run(0.15f);
+        float midway = tween.transform.position.x;
+        tween.Reverse();  // part-way: goes back from there
+        Host.Run(0.05f);
+        Assert.InRange(tween.transform.position.x, 0, midway);
     }
 
     [Fact]
@@ -230,6 +240,7 @@ public class LibraryUtilityTests : GameTest
         for (int i = 0; i < 300; i++)
         {
             Assert.InRange(Random.Range(2, 5), 2, 4);
+            Assert.InRange(Random.Range(-3, 0), -3, -1);
             Assert.InRange(Random.Range(1f, 2f), 1f, 2f);
             Assert.Equal(2, Random.Weighted(weights, i % 2 == 0));
         }
@@ -259,6 +270,9 @@ public class LibraryUtilityTests : GameTest
         Assert.True(db.AddNewClip("Pop", button));
         Assert.Same(button, db.GetClip("POP"));
         Assert.Null(db.GetClip("Unknown"));
+        SoundObject first = db.GetItem(0);
+        db.InsertItem(first, db.Count);  // moved to the end
+        Assert.Equal(db.Count - 1, db.GetItemIndex(first));
     }
 
     [Fact]

@@ -54,7 +54,7 @@ namespace Garroren.Utility {
         /// </summary>
         public static LocaleInfo GetCurrentLocale() {
             LocaleInfo localeInfo = new LocaleInfo();
-            if (Application.isEditor) {
+            if (Application.isEditor || Application.platform != RuntimePlatform.Android) {
                 localeInfo.DisplayLanguage = "PC Language";
                 localeInfo.LanguageCode = "ko";
                 localeInfo.CountryCode = "KR";
@@ -68,6 +68,9 @@ namespace Garroren.Utility {
                 localeInfo.LanguageCode = defaultLocale.Call<string>("getLanguage");
                 localeInfo.CountryCode = defaultLocale.Call<string>("getCountry");
                 localeInfo.FullCode = defaultLocale.Call<string>("toString");
+
+                defaultLocale.Dispose();
+                localeClass.Dispose();
             }
             return localeInfo;
         }

@@ -11,7 +11,7 @@ namespace Garroren.Utility {
             if (value != 0)
             {
                 int siFactor = (int)Math.Floor(Math.Log(Math.Abs(value), 1000));
-                if (Math.Abs(value) > 1000)
+                if (Math.Abs(value) >= 1000)
                 {
                     char[] metricSuffixes = { 'K', 'M', 'G', 'T', 'P', 'E', 'Z', 'Y' };
 

@@ -58,7 +58,7 @@ namespace Garroren.Utility {
             if (db.Contains((T)item) == true) {
                 db.Remove((T)item);
             }
-            db.Insert(index, (T)item);
+            db.Insert(Mathf.Min(index, db.Count), (T)item);
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace Garroren.Utility {
 
         public void RemoveAt(int index) {
             if (db != null && Count > index) {
-                db.Remove(db[index]);
+                db.RemoveAt(index);
             }
         }
 

@@ -19,7 +19,7 @@ namespace Garroren.Utility {
         /// </summary>
         public static int Range(int a, int b)
         {
-            return (int)Range((float)a, (float)b);
+            return (int)Math.Floor(Range((double)a, (double)b));
         }
         /// <summary>
         /// a 이상 b 이하 랜덤 객체 반환
