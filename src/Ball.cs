@@ -222,10 +222,10 @@ public class Ball : MonoBehaviour
     /// </summary>
     public float Point2Angle(Vector3 point)
     {
-        return (Mathf.Atan2(point.y, point.x) * (180 / Mathf.PI));
+        return Mathf.Atan2(point.y, point.x) * Mathf.Rad2Deg;
     }
     public Vector2 Angle2Direction(float angle)
     {
-        return new Vector2(Mathf.Cos(angle * (Mathf.PI / 180)), Mathf.Sin(angle * (Mathf.PI / 180)));
+        return new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad));
     }
 }

@@ -50,7 +50,7 @@ public class Bonus : MonoBehaviour
     public void Move(int row = 0)
     {
         if(gameObject.activeSelf)
-            StartCoroutine($"MoveAsync", row);
+            StartCoroutine("MoveAsync", row);
     }
 
     /// <summary>

@@ -165,7 +165,7 @@ public class Brick : MonoBehaviour
             {
                 // isAnimation keeps a second animation from starting while one is still playing.
                 if(!isAnimation)
-                    if (gameObject.activeSelf) StartCoroutine($"SpriteAnimation");
+                    if (gameObject.activeSelf) StartCoroutine("SpriteAnimation");
             }
         }
     }
@@ -199,7 +199,7 @@ public class Brick : MonoBehaviour
         // An inactive brick cannot run a coroutine, so it reports the end of its move at once and
         // the manager is not left waiting on it.
         if(gameObject.activeSelf)
-            StartCoroutine($"MoveAsync", row);
+            StartCoroutine("MoveAsync", row);
         else
         {
             if(manager != null)
@@ -254,9 +254,9 @@ public class Brick : MonoBehaviour
         // Restarts the pop so that a rapid second hit begins again from a scale of 1.2.
         if(isCollision)
         {
-            StopCoroutine($"CollisionAsync");
+            StopCoroutine("CollisionAsync");
         }
-        StartCoroutine($"CollisionAsync");
+        StartCoroutine("CollisionAsync");
     }
 
     IEnumerator CollisionAsync()

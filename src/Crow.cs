@@ -72,7 +72,7 @@ public class Crow : MonoBehaviour
 	void Action()
 	{
 		// Ray points the way the crow is heading: right when flipped, left otherwise.
-		if(Physics2D.Raycast(transform.position, (isFlip ? 1 : -1) * Vector3.right, 7, (int) blockingLayer).transform != null)
+		if(Physics2D.Raycast(transform.position, (isFlip ? 1 : -1) * Vector3.right, 7, blockingLayer).transform != null)
 		{
 			isFlip = !isFlip;
 

@@ -130,30 +130,30 @@ public class Shooter : MonoBehaviour
                         Vector3 v = Input.mousePosition - startInput;
                         // Atan2 gives -180..180; adding 360 and taking the modulo maps it to
                         // 0..360, e.g. -30 becomes 330.
-                        float num = (Point2Angle(v) + 360.0f) % 360.0f;
+                        float angle = (Point2Angle(v) + 360.0f) % 360.0f;
                         // Downward drags snap to the nearer side: 181..270 become 180, above 270
                         // becomes 0, then the clamp keeps the shot between 10 and 170 degrees.
-                        if((num < 0.0f || num > 180.0f))
+                        if((angle < 0.0f || angle > 180.0f))
                         {
-                            if(num <= 270.0f)
+                            if(angle <= 270.0f)
                             {
-                                num = 180.0f;
+                                angle = 180.0f;
                             }
                             else
                             {
-                                num = 0.0f;
+                                angle = 0.0f;
                             }
                         }
-                        num = Mathf.Clamp(num, 10.0f, 170.0f);
+                        angle = Mathf.Clamp(angle, 10.0f, 170.0f);
                         if(cannonBody != null)
                         {
                             // The sprite points up at zero rotation, so the angle is offset by 90;
                             // aiming 90 degrees gives no rotation.
-                            cannonBody.localRotation = Quaternion.Euler((Vector3.forward * (num - 90.0f)));
+                            cannonBody.localRotation = Quaternion.Euler((Vector3.forward * (angle - 90.0f)));
                         }
 
                         DrawTouch(startInput, Input.mousePosition);
-                        Direction = Angle2Direction(num);
+                        Direction = Angle2Direction(angle);
                         DrawLine();
                     } 
                     else

@@ -36,7 +36,7 @@ public class Thunder : MonoBehaviour
     public void Move(int row = 0)
     {
         if(gameObject.activeSelf)
-            StartCoroutine($"MoveAsync", row);
+            StartCoroutine("MoveAsync", row);
     }
 
     /// <summary>

@@ -226,12 +226,12 @@ public class TitleManager : MonoBehaviour
 		if(turn > 0)
 		{
 			PlayerPrefs.SetInt("BeginValue", turn - 1);
-			GameManager.Instance.AnalyticsEvent("Play", "Continue", "Continue stage.", (long)turn);
+			GameManager.Instance.AnalyticsEvent("Play", "Continue", "Continue stage.", turn);
 		}
 		else
 		{
 			PlayerPrefs.SetInt("BeginValue", 0);
-			GameManager.Instance.AnalyticsEvent("Play", "Begin", "Begin stage.", (long)1);
+			GameManager.Instance.AnalyticsEvent("Play", "Begin", "Begin stage.", 1);
 		}
 
 		PlayerPrefs.Save();

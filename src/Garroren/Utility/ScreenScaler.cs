@@ -61,15 +61,15 @@ namespace Garroren.Utility {
         }
         public void Scale(string flag) {
 			float screenAspect = 1;
-			float sizeAspect = (float)aspectRatio.x / (float)aspectRatio.y;
+			float sizeAspect = (float)aspectRatio.x / aspectRatio.y;
 			float scaleAspect = 1;
 
-			screenAspect = (float)Screen.height / (float)Screen.width;
+			screenAspect = (float)Screen.height / Screen.width;
             if (screenAspect >= sizeAspect) {
-                scaleAspect = (float)Screen.height / (float)Screen.width * sizeAspect;
+                scaleAspect = (float)Screen.height / Screen.width * sizeAspect;
             }
             else {
-                scaleAspect = (float)Screen.height / (float)Screen.width / sizeAspect;
+                scaleAspect = (float)Screen.height / Screen.width / sizeAspect;
             }
 
             if(isScaleCanvas) {
